@@ -20,7 +20,6 @@ namespace Plugin
         /// </summary>
         private readonly Stack<IDisposable> subscriptions;
 
-        // ReSharper disable once InconsistentNaming
         public EntryPoint()
         {
             subscriptions = new Stack<IDisposable>();
